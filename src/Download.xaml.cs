@@ -1,0 +1,111 @@
+using System.Windows;
+using System.ComponentModel;
+using System.Windows.Threading;
+using System;
+using System.Windows.Controls;
+using System.Net;
+using System.Diagnostics;
+using System.Threading;
+using System.IO;
+using QuaneFen.Classes;
+
+namespace QuaneFen
+{
+    /// <summary>
+    /// Interaction logic for Download.xaml
+    /// </summary>
+    public partial class Download : Window
+    {
+        public static WebClient Client = new WebClient();
+
+        public Download()
+        {
+            InitializeComponent();
+        }
+
+        public void DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        { 
+            try
+            {
+                pbDownload.Value = e.ProgressPercentage;           
+                DownloadDone.Content = (TinyFunctions.GetFileSize(e.BytesReceived) + " of " + TinyFunctions.GetFileSize(e.TotalBytesToReceive));
+            }
+            catch (Exception E)
+            {
+                TinyFunctions.LogError(E);
+            }
+        }
+
+        public void DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        {
+            try
+            {
+                if (!e.Cancelled)
+                {
+                    Cancel.IsEnabled = false;
+                    Thread.Sleep(100);
+                    Properties.Settings.Default.Updated = true;
+                    Properties.Settings.Default.Save();
+                    if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe"))
+                    {
+                        Process.Start(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+                    }
+                    Application.Current.Shutdown();
+                }
+            }
+            catch (Exception E)
+            {
+                TinyFunctions.LogError(E);
+            }
+        }
+
+        //Event is Fired When Program is Loaded
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                //initialize all events
+                Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressChanged);
+                Client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompleted);
+
+                Client.DownloadFileAsync(new Uri("http://downloads.example/app/windows/setup.msi"), System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+            }
+            catch (Exception E)
+            {
+                TinyFunctions.LogError(E);
+            }
+        }
+
+        private void Cancel_Click(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+
+                Client.CancelAsync();
+                System.Threading.Thread.Sleep(1000);
+                if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe"))
+                {
+                    System.Threading.Thread.Sleep(1000);
+                    File.Delete(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+                }
+                this.Close();
+            }
+            catch (Exception E)
+            {
+                TinyFunctions.LogError(E);
+            }
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            try
+            {
+                Client.Dispose();
+            }
+            catch (Exception E)
+            {
+                TinyFunctions.LogError(E);
+            }
+        }
+    }
+}
