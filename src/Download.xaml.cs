@@ -7,7 +7,6 @@ using System.Net;
 using System.Diagnostics;
 using System.Threading;
 using System.IO;
-using QuaneFen.Classes;
 
 namespace QuaneFen
 {

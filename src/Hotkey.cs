@@ -5,6 +5,7 @@ namespace QuaneFen
     using System.Text;
     using System.Text.RegularExpressions;
     using System.Windows;
+    using Keys = System.Windows.Forms.Keys;
 
     // Hotkey structure thats passed to the 
     public struct Hotkey

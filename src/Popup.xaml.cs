@@ -4,9 +4,7 @@ using System.Media;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
-using TinyUpload.Libraries;
 using System.Timers;
-using TinyUpload.Libraries.XmlResponseUtility;
 using System.Windows.Threading;
 
 namespace QuaneFen

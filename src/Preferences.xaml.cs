@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using System.Windows.Controls.Primitives;
-using Tamir.SharpSsh.jsch;
 using System.Reflection;
 using System.Windows.Input;
 using System.Diagnostics;
