@@ -988,9 +988,9 @@ namespace QuaneFen
                     TCapture.GetBitmapFromBitmapSource("pack://application:,,,/QuaneFen.ico").Save(iPath);
 
                     testSFTP.btnTest.IsEnabled = false;
-                    // Convert.ToInt16 throws for an empty port or a port above 32767. The catch
-                    // below then logs the error and re-enables the button.
-                    UploadInfo uploadInfo = new UploadInfo(txtSFTPusername.Text, txtSFTPpassword.Password, UploadFunctions.DirParse(txtSFTPpath.Text), UploadFunctions.UrlParse(txtSFTPurl.Text), UploadFunctions.SftpServerParse(txtSFTPserver.Text), Convert.ToInt16(txtSFTPport.Text), neSFTPLength.Value, (chkSFTPAddPrefix.IsChecked == true ? true : false), txtSFTPPrefix.Text, iPath);
+                    // Convert.ToInt32 throws for an empty port or one too large for an int. The
+                    // catch below then logs the error and re-enables the button.
+                    UploadInfo uploadInfo = new UploadInfo(txtSFTPusername.Text, txtSFTPpassword.Password, UploadFunctions.DirParse(txtSFTPpath.Text), UploadFunctions.UrlParse(txtSFTPurl.Text), UploadFunctions.SftpServerParse(txtSFTPserver.Text), Convert.ToInt32(txtSFTPport.Text), neSFTPLength.Value, (chkSFTPAddPrefix.IsChecked == true ? true : false), txtSFTPPrefix.Text, iPath);
                     Task test = new Task(uploadInfo, UploadOption.SFTP);
                     testSFTP.IsIndeterminate = true;
                     test.TaskProgressChanged += (senders, es) =>

@@ -236,15 +236,11 @@ namespace QuaneFen
                         // and the inserts end with A on top.
                         ArrayList arrayList = new ArrayList(Grabs);
                         arrayList.Reverse();
-                        if (arrayList.Count > 0)
+                        // The "Syncing grab list..." placeholder goes even when there are no grabs.
+                        tMenu.Items.RemoveAt(0);
+                        foreach (Grab g in arrayList)
                         {
-                            // With an empty list, the "Syncing grab list..." placeholder stays in
-                            // the menu.
-                            tMenu.Items.RemoveAt(0);
-                            foreach (Grab g in arrayList)
-                            {
-                                tMenu.Items.Insert(0, new ToolStripMenuItem(g.url, null, LinkClick));
-                            }
+                            tMenu.Items.Insert(0, new ToolStripMenuItem(g.url, null, LinkClick));
                         }
                     }
                     // Just remove the sync item

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -99,17 +100,7 @@ namespace QuaneFen
                 // Info is checked here because every worker reads it; UploadOption is an enum
                 // value and cannot be null.
                 if (Info == null) throw new NullReferenceException("Null reference to upload option or upload information");
-                TaskWorkerDelegate worker = null;
-                switch (this.UploadOption)
-                {
-                    case UploadOption.QuaneFen: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
-                    case UploadOption.FTP: worker = new TaskWorkerDelegate(UploadFtp); break;
-                    case UploadOption.SFTP: worker = new TaskWorkerDelegate(UploadSftp); break;
-                    case UploadOption.MobileMe: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
-                    case UploadOption.AmazonS3: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
-                    case UploadOption.RackspaceCloud: worker = new TaskWorkerDelegate(UploadRackspace); break;
-                    case UploadOption.ZipFiles: worker = new TaskWorkerDelegate(ZipFiles); break;
-                }
+                TaskWorkerDelegate worker = GetWorker(this.UploadOption);
                 // A value with no matching case leaves worker null and is reported as "Please
                 // select an upload option."
                 if (worker == null) throw new NullReferenceException("Please select an upload option.");
@@ -137,6 +128,22 @@ namespace QuaneFen
                 LastError = ex;
                 OnTaskError(new TaskCompletedEventArgs(ex, false, null, null));
             }
+        }
+
+        private TaskWorkerDelegate GetWorker(UploadOption option)
+        {
+            TaskWorkerDelegate worker = null;
+            switch (option)
+            {
+                case UploadOption.QuaneFen: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
+                case UploadOption.FTP: worker = new TaskWorkerDelegate(UploadFtp); break;
+                case UploadOption.SFTP: worker = new TaskWorkerDelegate(UploadSftp); break;
+                case UploadOption.MobileMe: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
+                case UploadOption.AmazonS3: worker = new TaskWorkerDelegate(UploadQuaneFen); break;
+                case UploadOption.RackspaceCloud: worker = new TaskWorkerDelegate(UploadRackspace); break;
+                case UploadOption.ZipFiles: worker = new TaskWorkerDelegate(ZipFiles); break;
+            }
+            return worker;
         }
 
         private void TaskCompletedCallback(IAsyncResult ar)
@@ -181,7 +188,7 @@ namespace QuaneFen
                 cancelled = false;
                 RaiseProgressChanged(0, "Connecting to server...", async);
                 Dictionary<string, string> parameters = new Dictionary<string, string>() { { "email", Info.Username }, { "passwordhash", Info.Password }, { "description", "" }, { "title", "" } };
-                HttpWebRequest UploadRequest = (HttpWebRequest)WebRequest.Create(new Uri("https://grabs.example/api/v3.php?m=grab/upload"));
+                HttpWebRequest UploadRequest = (HttpWebRequest)WebRequest.Create(new Uri(Settings.Default.ApiUrl + "grab/upload"));
                 // The boundary comes from the current tick count in hex; prefixing "--" and then
                 // taking Substring(2) leaves just the hex digits.
                 UploadRequest.ContentType = "multipart/form-data; boundary=" + ("--" + DateTime.Now.Ticks.ToString("x")).Substring(2);
@@ -514,9 +521,28 @@ namespace QuaneFen
                 cancelled = false;
                 RaiseProgressChanged(0, "Compressing file...", async);
                 string savePath = TinyFunctions.GenerateSavePath(".zip");
-                RaiseProgressChanged(0, savePath, async);
-                Thread.Sleep(30000);
-                LastGrab = new Grab("LOL it worked :)");
+                using (ZipArchive zip = new ZipArchive(File.Create(savePath), ZipArchiveMode.Create))
+                {
+                    for (int i = 0; i < Files.Count && !cancelled; i++)
+                    {
+                        using (Stream entry = zip.CreateEntry(Path.GetFileName(Files[i])).Open())
+                        using (Stream source = File.OpenRead(Files[i]))
+                        {
+                            source.CopyTo(entry);
+                        }
+                        RaiseProgressChanged(100 * (i + 1) / Files.Count, "Compressing " + Path.GetFileName(Files[i]) + "...", async);
+                        cancelled = asyncContext.IsCancelling;
+                    }
+                }
+                if (cancelled)
+                {
+                    File.Delete(savePath);
+                    return;
+                }
+                // The zip goes up like a single file, with the service the user chose
+                UploadOption option = (UploadOption)Settings.Default.UploadOption;
+                Info = TinyFunctions.GetUploadInfo(option, savePath);
+                GetWorker(option)(async, asyncContext, out cancelled);
             }
             catch (Exception ex)
             {

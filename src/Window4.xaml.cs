@@ -41,7 +41,7 @@ namespace QuaneFen
             foreach (string i in args)
             {
 
-                lblMessage.Content = "Compressingkkkkkkkkk...";
+                lblMessage.Content = "Compressing...";
             }
             
             UploadTask = new Task(new UploadInfo(null,null,null), UploadOption.ZipFiles);

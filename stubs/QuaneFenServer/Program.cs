@@ -1,0 +1,40 @@
+// Stand-in for the QuaneFen web service, for local runs and tests only.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace QuaneFen.StandIn
+{
+    internal static class Program
+    {
+        // QuaneFenServer.exe <port> [accounts-file | email:password:name:paid ...]
+        // An argument naming an existing file is read as one email:password:name:paid per line.
+        public static int Main(string[] args)
+        {
+            int port;
+            if (args.Length == 0 || !int.TryParse(args[0], out port))
+            {
+                Console.Error.WriteLine("Usage: QuaneFenServer.exe <port> [accounts-file | email:password:name:paid ...]");
+                return 2;
+            }
+            List<string> accounts = new List<string>();
+            foreach (string arg in args.Skip(1))
+            {
+                accounts.AddRange(File.Exists(arg) ? File.ReadAllLines(arg).Where(l => l.Trim().Length > 0 && !l.StartsWith("#")) : new[] { arg });
+            }
+            using (StandInServer server = new StandInServer(port, accounts.ToArray()))
+            {
+                server.Start();
+                Console.WriteLine("QuaneFen stand-in listening on " + server.BaseAddress + " (API " + server.ApiUrl + ")");
+                // Enter stops it; with no console input (e.g. started with &) it runs until killed.
+                if (Console.ReadLine() == null)
+                {
+                    Thread.Sleep(Timeout.Infinite);
+                }
+            }
+            return 0;
+        }
+    }
+}
