@@ -22,7 +22,14 @@ namespace QuaneFen
             new WindowInteropHelper(this).EnsureHandle();
         }
 
+        // The start-up work waits for the dispatcher, since the menu's sync and the uploads of the
+        // command line run nested dispatcher frames and windows.
         private void Window_SourceInitialized(object sender, EventArgs e)
+        {
+            Dispatcher.BeginInvoke(new Action(Start));
+        }
+
+        private void Start()
         {
             // Signing in comes first: the tray menu and the command line arguments depend on it.
             SignIn();

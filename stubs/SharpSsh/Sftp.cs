@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.IO;
-using System.Threading;
 using Renci.SshNet;
 using Renci.SshNet.Sftp;
 
@@ -69,9 +68,7 @@ namespace Tamir.SharpSsh
 
         /// <summary>
         /// Uploads a local file into a remote folder under the local file's name, replacing a file of
-        /// that name. OnTransferProgress is raised on the calling thread, with rising byte counts,
-        /// the last one being the file's size; an exception thrown by a handler cancels the upload and
-        /// comes out of Put.
+        /// that name. OnTransferProgress is raised with rising byte counts as the bytes go.
         /// </summary>
         public void Put(string localFile, string remoteFolder)
         {
@@ -81,58 +78,22 @@ namespace Tamir.SharpSsh
 
             using (var input = File.OpenRead(localFile))
             {
-                long total = input.Length;
-                // SSH.NET calls the upload callback on pool threads, possibly out of order; the counts
-                // are handed over here and raised by this thread, only when they rise.
+                int total = ToInt(input.Length);
+                // SSH.NET calls back on pool threads, possibly out of order, so only rising counts go on.
                 var gate = new object();
-                ulong latest = 0;
-                bool finished = false;
-                var upload = (SftpUploadAsyncResult)Client.BeginUploadFile(input, remoteFile, true, null, null, delegate(ulong sent)
+                ulong reported = 0;
+                Client.UploadFile(input, remoteFile, true, delegate(ulong sent)
                 {
                     lock (gate)
                     {
-                        if (finished || sent <= latest)
+                        if (sent <= reported)
                             return;
-                        latest = sent;
-                        Monitor.PulseAll(gate);
+                        reported = sent;
+                        var handler = OnTransferProgress;
+                        if (handler != null)
+                            handler(localFile, remoteFile, ToInt((long)sent), total, "Uploading");
                     }
                 });
-
-                ulong reported = 0;
-                try
-                {
-                    while (true)
-                    {
-                        bool completed = upload.IsCompleted;
-                        ulong sent;
-                        lock (gate)
-                        {
-                            if (!completed && latest == reported)
-                                Monitor.Wait(gate, 50);
-                            sent = latest;
-                        }
-                        if (sent > reported)
-                        {
-                            reported = sent;
-                            Raise(localFile, remoteFile, (long)sent, total);
-                        }
-                        if (completed)
-                            break;
-                    }
-                    Client.EndUploadFile(upload);
-                }
-                catch
-                {
-                    upload.IsUploadCanceled = true;
-                    lock (gate) { finished = true; }
-                    // The upload stops after its current buffer; wait for that before the local
-                    // file is closed.
-                    upload.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(30));
-                    throw;
-                }
-                lock (gate) { finished = true; }
-                if (reported < (ulong)total)
-                    Raise(localFile, remoteFile, total, total);
             }
         }
 
@@ -154,13 +115,6 @@ namespace Tamir.SharpSsh
                     throw new InvalidOperationException("The SFTP session is not connected.");
                 return _client;
             }
-        }
-
-        private void Raise(string src, string dst, long sent, long total)
-        {
-            var handler = OnTransferProgress;
-            if (handler != null)
-                handler(src, dst, ToInt(sent), ToInt(total), "Uploading");
         }
 
         private static int ToInt(long value)
