@@ -45,9 +45,9 @@ namespace QuaneFen
                     Thread.Sleep(100);
                     Properties.Settings.Default.Updated = true;
                     Properties.Settings.Default.Save();
-                    if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe"))
+                    if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi"))
                     {
-                        Process.Start(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+                        Process.Start(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
                     }
                     Application.Current.Shutdown();
                 }
@@ -67,7 +67,7 @@ namespace QuaneFen
                 Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressChanged);
                 Client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompleted);
 
-                Client.DownloadFileAsync(new Uri("http://downloads.example/app/windows/setup.msi"), System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+                Client.DownloadFileAsync(new Uri(Properties.Settings.Default.DownloadUrl), System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
             }
             catch (Exception E)
             {
@@ -82,10 +82,10 @@ namespace QuaneFen
 
                 Client.CancelAsync();
                 System.Threading.Thread.Sleep(1000);
-                if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe"))
+                if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi"))
                 {
                     System.Threading.Thread.Sleep(1000);
-                    File.Delete(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.exe");
+                    File.Delete(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
                 }
                 this.Close();
             }

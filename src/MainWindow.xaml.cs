@@ -1,7 +1,7 @@
 namespace QuaneFen
 {
     using System;
-    using System.Collections.Generic;
+    using System.Linq;
     using System.Net;
     using System.Windows;
     using System.Windows.Interop;
@@ -50,8 +50,8 @@ namespace QuaneFen
             RegisterHotkey(Properties.Settings.Default.FullCombo, 4931, new Hotkey.HotkeyPressedEvent(TinyFunctions.FullScreen));
 
             // Files given to this first launch are handled as a later launch's are in
-            // App.SignalExternalCommandLineArgs.
-            Program.CommandArgs(new List<string>(Environment.GetCommandLineArgs()));
+            // App.SignalExternalCommandLineArgs. The first argument is the program's own name.
+            Program.CommandArgs(Environment.GetCommandLineArgs().Skip(1).ToList());
         }
 
         // Signs in again with the saved login, as Preferences.CheckLogin does, but without

@@ -51,7 +51,7 @@ namespace QuaneFen
 	public class SocialButton : Button
 	{
 		public static readonly DependencyProperty SocialIconProperty = DependencyProperty.Register("SocialIcon", typeof(ImageSource), typeof(SocialButton), new PropertyMetadata(null));
-		public static readonly DependencyProperty IsOnProperty = DependencyProperty.Register("IsOn", typeof(bool), typeof(SocialButton), new PropertyMetadata(null));
+		public static readonly DependencyProperty IsOnProperty = DependencyProperty.Register("IsOn", typeof(bool), typeof(SocialButton), new PropertyMetadata(false));
 		public SocialButton() {}
 		
 		public ImageSource SocialIcon

@@ -285,7 +285,7 @@ namespace QuaneFen
                 RaiseProgressChanged(0, "Generating auth token...", async);
                 // The first request exchanges user name and key for a token and the storage and
                 // CDN management base URLs used by every later request.
-                HttpWebRequest AuthRequest = (HttpWebRequest)WebRequest.Create("https://auth.api.rackspacecloud.com/v1.0");
+                HttpWebRequest AuthRequest = (HttpWebRequest)WebRequest.Create(Settings.Default.RackAuthUrl);
                 AuthRequest.Method = "GET";
                 AuthRequest.Headers.Add("X-Auth-User", Info.Username);
                 AuthRequest.Headers.Add("X-Auth-Key", Info.Password);

@@ -324,7 +324,9 @@ namespace QuaneFen
                     if (new Version(Program.LatestVersion) > Assembly.GetExecutingAssembly().GetName().Version)
                     {
                         Program.UpdateRef = new Update(res.Headers["X-Release-Notes"], Program.LatestVersion);
-                        Program.UpdateRef.Show();
+
+                        // With AutoUpdate on, the constructor has already run the download and closed the window
+                        if (!Settings.Default.AutoUpdate) Program.UpdateRef.Show();
                     }
                     else
                     {

@@ -1059,5 +1059,29 @@ namespace QuaneFen.Properties {
                 this["ApiUrl"] = value;
             }
         }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://auth.api.rackspacecloud.com/v1.0")]
+        public string RackAuthUrl {
+            get {
+                return ((string)(this["RackAuthUrl"]));
+            }
+            set {
+                this["RackAuthUrl"] = value;
+            }
+        }
+        
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://downloads.example/app/windows/setup.msi")]
+        public string DownloadUrl {
+            get {
+                return ((string)(this["DownloadUrl"]));
+            }
+            set {
+                this["DownloadUrl"] = value;
+            }
+        }
     }
 }

@@ -9,22 +9,30 @@ namespace QuaneFen.StandIn
 {
     internal static class Program
     {
-        // QuaneFenServer.exe <port> [accounts-file | email:password:name:paid ...]
+        // QuaneFenServer.exe <port> [--installer PATH] [accounts-file | email:password:name:paid ...]
         // An argument naming an existing file is read as one email:password:name:paid per line.
+        // --installer names the file served at /app/windows/setup.msi.
         public static int Main(string[] args)
         {
             int port;
             if (args.Length == 0 || !int.TryParse(args[0], out port))
             {
-                Console.Error.WriteLine("Usage: QuaneFenServer.exe <port> [accounts-file | email:password:name:paid ...]");
+                Console.Error.WriteLine("Usage: QuaneFenServer.exe <port> [--installer PATH] [accounts-file | email:password:name:paid ...]");
                 return 2;
             }
             List<string> accounts = new List<string>();
-            foreach (string arg in args.Skip(1))
+            string installer = null;
+            for (int i = 1; i < args.Length; i++)
             {
+                string arg = args[i];
+                if (arg == "--installer" && i + 1 < args.Length)
+                {
+                    installer = Path.GetFullPath(args[++i]);
+                    continue;
+                }
                 accounts.AddRange(File.Exists(arg) ? File.ReadAllLines(arg).Where(l => l.Trim().Length > 0 && !l.StartsWith("#")) : new[] { arg });
             }
-            using (StandInServer server = new StandInServer(port, accounts.ToArray()))
+            using (StandInServer server = new StandInServer(port, accounts.ToArray()) { Installer = installer })
             {
                 server.Start();
                 Console.WriteLine("QuaneFen stand-in listening on " + server.BaseAddress + " (API " + server.ApiUrl + ")");

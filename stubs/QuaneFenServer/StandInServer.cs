@@ -67,6 +67,9 @@ namespace QuaneFen.StandIn
         // Answered by app/version as X-Latest-Version.
         public string LatestVersion { get; set; } = "1.0.0.0";
 
+        // The file served at /app/windows/setup.msi, the client's DownloadUrl; none gives 404.
+        public string Installer { get; set; }
+
         public void Start()
         {
             listener.Start();
@@ -142,6 +145,11 @@ namespace QuaneFen.StandIn
             if (path == "/notes")
             {
                 Answer(res, 200, Encoding.UTF8.GetBytes("<html><body><h1>QuaneFen " + LatestVersion + "</h1><p>Release notes of the stand-in server.</p></body></html>"), "text/html; charset=utf-8");
+                return;
+            }
+            if (path == "/app/windows/setup.msi" && Installer != null)
+            {
+                Answer(res, 200, File.ReadAllBytes(Installer), "application/x-msi");
                 return;
             }
             Grab grab = grabs.FirstOrDefault(g => g.Path == path);

@@ -16,7 +16,7 @@ using Xunit;
 namespace QuaneFen.Tests
 {
     /// <summary>
-    /// The upload worker, the API client and the zip job against the stand-in server on
+    /// The upload worker, the API client and the zip job against the stand-in servers on
     /// 127.0.0.1, as the tray program runs them.
     /// </summary>
     public class UploadTests : IDisposable
@@ -111,6 +111,21 @@ namespace QuaneFen.Tests
             Assert.Equal("Failed", Run(new Task(new UploadInfo(Email, UploadFunctions.HashPass("wrong"), file), UploadOption.QuaneFen), null, out result));
             Assert.False(string.IsNullOrEmpty(expected));
             Assert.Equal(expected, result.Error.Message);
+        }
+
+        [Fact]
+        public void RackspaceWithAWrongKeyFailsAtTheAuthAddressOfTheSetting()
+        {
+            using (CloudFilesServer cloud = new CloudFilesServer(FreePort(), "bob:key"))
+            {
+                cloud.Start();
+                Settings.Default.RackAuthUrl = cloud.AuthUrl;
+                UploadInfo info = new UploadInfo("bob", "wrong", "/shots/", 4, false, "", System.Text.Encoding.UTF8, MakeFile("shot.png", 100));
+                TaskCompletedEventArgs result;
+
+                Assert.Equal("Failed", Run(new Task(info, UploadOption.RackspaceCloud), null, out result));
+                Assert.Equal(HttpStatusCode.Unauthorized, ((HttpWebResponse)Assert.IsType<WebException>(result.Error).Response).StatusCode);
+            }
         }
 
         [Fact]

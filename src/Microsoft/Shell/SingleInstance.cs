@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Pipes;
+using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Threading;
@@ -45,7 +46,9 @@ namespace Microsoft.Shell
             {
                 singleInstanceMutex.Close();
                 singleInstanceMutex = null;
-                SendArgs(Environment.GetCommandLineArgs());
+                // The program's own name is left out, and each file goes as a full path, since the
+                // first process has another working folder.
+                SendArgs(Environment.GetCommandLineArgs().Skip(1).Select(Path.GetFullPath).ToList());
             }
 
             return firstInstance;
