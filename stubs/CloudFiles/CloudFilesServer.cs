@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Xml.Linq;
 
 namespace QuaneFen.StandIn
@@ -14,20 +13,17 @@ namespace QuaneFen.StandIn
     // /v1.0, the CDN management HEAD at /cdn-manage/<user>/<container>, the container listing and
     // the object PUT at /storage/<user>/<container>[/<name>], and the public copies at
     // /cdn/<user>/<container>/<name>. Containers and objects are kept in memory.
-    public class CloudFilesServer : IDisposable
+    public class CloudFilesServer : HttpStandIn
     {
         // Account user name to key, and to the token that its auth gave
         private readonly Dictionary<string, string> keys = new Dictionary<string, string>();
         private readonly Dictionary<string, string> tokens = new Dictionary<string, string>();
         // "<user>/<container>" to the container's objects by name
         private readonly Dictionary<string, SortedDictionary<string, byte[]>> containers = new Dictionary<string, SortedDictionary<string, byte[]>>();
-        private readonly HttpListener listener = new HttpListener();
-        private Thread thread;
 
         // Accounts as "user:key"
-        public CloudFilesServer(int port, params string[] accounts)
+        public CloudFilesServer(int port, params string[] accounts) : base(port)
         {
-            Port = port;
             foreach (string spec in accounts)
             {
                 string[] f = spec.Split(new[] { ':' }, 2);
@@ -37,69 +33,15 @@ namespace QuaneFen.StandIn
                 }
                 keys[f[0]] = f[1];
             }
-            listener.Prefixes.Add(BaseAddress);
         }
-
-        public int Port { get; private set; }
-
-        // "http://127.0.0.1:<port>/"
-        public string BaseAddress { get { return "http://127.0.0.1:" + Port + "/"; } }
 
         // The client's RackAuthUrl setting
         public string AuthUrl { get { return BaseAddress + "v1.0"; } }
 
-        public void Start()
+        protected override void Handle(HttpListenerContext ctx)
         {
-            listener.Start();
-            thread = new Thread(Loop) { IsBackground = true, Name = "Cloud Files stand-in" };
-            thread.Start();
-        }
-
-        public void Dispose()
-        {
-            if (listener.IsListening)
-            {
-                listener.Stop();
-            }
-            listener.Close();
-            if (thread != null && thread != Thread.CurrentThread)
-            {
-                thread.Join(5000);
-            }
-        }
-
-        private void Loop()
-        {
-            while (true)
-            {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // listener stopped
-                }
-                try
-                {
-                    Handle(ctx.Request, ctx.Response);
-                }
-                catch (Exception ex)
-                {
-                    try
-                    {
-                        Answer(ctx.Response, 500, ex.Message, "text/plain");
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-        }
-
-        private void Handle(HttpListenerRequest req, HttpListenerResponse res)
-        {
+            HttpListenerRequest req = ctx.Request;
+            HttpListenerResponse res = ctx.Response;
             string[] parts = Uri.UnescapeDataString(req.Url.AbsolutePath).Split(new[] { '/' }, 4);
             string area = parts[1], user = parts.Length > 2 ? parts[2] : "", rest = parts.Length > 3 ? parts[3] : "";
             if (area == "v1.0" && req.HttpMethod == "GET")
@@ -118,12 +60,14 @@ namespace QuaneFen.StandIn
                 res.AddHeader("X-Auth-Token", tokens[user]);
                 res.AddHeader("X-Storage-Url", BaseAddress + "storage/" + user);
                 res.AddHeader("X-CDN-Management-Url", BaseAddress + "cdn-manage/" + user);
-                Answer(res, 204, (byte[])null, null);
+                Answer(res, 204, null, null);
                 return;
             }
-            // A public copy: the last segment names the object, the rest its container
+            // For an object (a public copy or a PUT) the last segment names it and the rest is its
+            // container; for a container (the CDN HEAD and the listing) the whole rest is.
             string container = rest.Contains('/') ? rest.Substring(0, rest.LastIndexOf('/')).Trim('/') : "";
             string name = rest.Substring(rest.LastIndexOf('/') + 1);
+            string folder = rest.Trim('/');
             if (area == "cdn" && req.HttpMethod == "GET")
             {
                 byte[] data;
@@ -145,12 +89,12 @@ namespace QuaneFen.StandIn
             }
             if (area == "cdn-manage" && req.HttpMethod == "HEAD")
             {
-                res.AddHeader("X-CDN-URI", BaseAddress + "cdn/" + user + (rest.Trim('/').Length > 0 ? "/" + rest.Trim('/') : ""));
-                Answer(res, 204, (byte[])null, null);
+                res.AddHeader("X-CDN-URI", BaseAddress + "cdn/" + user + (folder.Length > 0 ? "/" + folder : ""));
+                Answer(res, 204, null, null);
             }
             else if (area == "storage" && req.HttpMethod == "GET")
             {
-                XElement list = new XElement("container", new XAttribute("name", rest.Trim('/')), Objects(user, rest.Trim('/')).Select(o =>
+                XElement list = new XElement("container", new XAttribute("name", folder), Objects(user, folder).Select(o =>
                     new XElement("object", new XElement("name", o.Key), new XElement("bytes", o.Value.Length))));
                 Answer(res, 200, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n" + list, "application/xml; charset=utf-8");
             }
@@ -172,10 +116,11 @@ namespace QuaneFen.StandIn
         // The objects of a container, which is made empty on first use
         private SortedDictionary<string, byte[]> Objects(string user, string container)
         {
+            string key = user + "/" + container;
             SortedDictionary<string, byte[]> objects;
-            if (!containers.TryGetValue(user + "/" + container, out objects))
+            if (!containers.TryGetValue(key, out objects))
             {
-                objects = containers[user + "/" + container] = new SortedDictionary<string, byte[]>();
+                objects = containers[key] = new SortedDictionary<string, byte[]>();
             }
             return objects;
         }
@@ -183,17 +128,6 @@ namespace QuaneFen.StandIn
         private static void Answer(HttpListenerResponse res, int status, string body, string contentType)
         {
             Answer(res, status, body == null ? null : Encoding.UTF8.GetBytes(body), contentType);
-        }
-
-        private static void Answer(HttpListenerResponse res, int status, byte[] body, string contentType)
-        {
-            res.StatusCode = status;
-            if (body != null)
-            {
-                res.ContentType = contentType;
-                res.OutputStream.Write(body, 0, body.Length);
-            }
-            res.Close();
         }
     }
 }

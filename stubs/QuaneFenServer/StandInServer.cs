@@ -7,14 +7,13 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Xml.Linq;
 
 namespace QuaneFen.StandIn
 {
     // Serves the QuaneFen API (v3.php?m=...) on http://127.0.0.1:<port>/ from in-memory accounts
-    // and grabs. Requests are handled one after another on a background thread.
-    public class StandInServer : IDisposable
+    // and grabs.
+    public class StandInServer : HttpStandIn
     {
         private class Account
         {
@@ -35,14 +34,11 @@ namespace QuaneFen.StandIn
 
         private readonly List<Account> accounts = new List<Account>();
         private readonly List<Grab> grabs = new List<Grab>();
-        private readonly HttpListener listener = new HttpListener();
-        private Thread thread;
         private int nextId = 1;
 
         // Accounts as "email:password:name:paid"; paid is "pro", "basic" or anything else for free.
-        public StandInServer(int port, params string[] accounts)
+        public StandInServer(int port, params string[] accounts) : base(port)
         {
-            Port = port;
             foreach (string spec in accounts)
             {
                 string[] f = spec.Trim().Split(new[] { ':' }, 4);
@@ -53,13 +49,7 @@ namespace QuaneFen.StandIn
                 string paid = f.Length > 3 ? f[3].Trim().ToLowerInvariant() : "";
                 this.accounts.Add(new Account { Email = f[0], Password = f[1], Name = f.Length > 2 ? f[2] : f[0], Paid = paid == "pro" || paid == "basic" ? paid : "free" });
             }
-            listener.Prefixes.Add(BaseAddress);
         }
-
-        public int Port { get; private set; }
-
-        // "http://127.0.0.1:<port>/"
-        public string BaseAddress { get { return "http://127.0.0.1:" + Port + "/"; } }
 
         // The client's ApiUrl setting: "http://127.0.0.1:<port>/api/v3.php?m="
         public string ApiUrl { get { return BaseAddress + "api/v3.php?m="; } }
@@ -70,62 +60,7 @@ namespace QuaneFen.StandIn
         // The file served at /app/windows/setup.msi, the client's DownloadUrl; none gives 404.
         public string Installer { get; set; }
 
-        public void Start()
-        {
-            listener.Start();
-            thread = new Thread(Loop) { IsBackground = true, Name = "QuaneFen stand-in" };
-            thread.Start();
-        }
-
-        public void Stop()
-        {
-            if (listener.IsListening)
-            {
-                listener.Stop();
-            }
-            listener.Close();
-            if (thread != null && thread != Thread.CurrentThread)
-            {
-                thread.Join(5000);
-            }
-        }
-
-        public void Dispose()
-        {
-            Stop();
-        }
-
-        private void Loop()
-        {
-            while (true)
-            {
-                HttpListenerContext ctx;
-                try
-                {
-                    ctx = listener.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // listener stopped
-                }
-                try
-                {
-                    Handle(ctx);
-                }
-                catch (Exception ex)
-                {
-                    try
-                    {
-                        Answer(ctx.Response, 500, Encoding.UTF8.GetBytes(ex.Message), "text/plain");
-                    }
-                    catch (Exception)
-                    {
-                    }
-                }
-            }
-        }
-
-        private void Handle(HttpListenerContext ctx)
+        protected override void Handle(HttpListenerContext ctx)
         {
             HttpListenerRequest req = ctx.Request;
             HttpListenerResponse res = ctx.Response;
@@ -227,17 +162,6 @@ namespace QuaneFen.StandIn
                 res.AddHeader("X-Grab-Date", grab.Date);
             }
             return null;
-        }
-
-        private static void Answer(HttpListenerResponse res, int status, byte[] body, string contentType)
-        {
-            res.StatusCode = status;
-            if (body != null)
-            {
-                res.ContentType = contentType;
-                res.OutputStream.Write(body, 0, body.Length);
-            }
-            res.Close();
         }
 
         private static string Text(Dictionary<string, Part> parts, string name)
