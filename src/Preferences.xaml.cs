@@ -172,6 +172,9 @@ namespace QuaneFen
         {
             try
             {
+                // A window that was never shown (Program.PreferenceRef) is closed on shutdown too,
+                // with both indices still -1; only a loaded window saves them.
+                if (!TabLoaded) return;
                 Properties.Settings.Default.SelectedTab = tcSettings.SelectedIndex;
                 Properties.Settings.Default.UploadOption = tcUpload.SelectedIndex;
                 Properties.Settings.Default.Save();

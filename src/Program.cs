@@ -247,7 +247,7 @@ namespace QuaneFen
                     else
                     {
                         tMenu.Items.RemoveAt(0);
-                        tMenu.Items.Insert(0, new ToolStripMenuItem("Syncing failed"));
+                        tMenu.Items.Insert(0, new ToolStripMenuItem("Syncing failed", null, SyncClick));
                     }
                 }
                 else
