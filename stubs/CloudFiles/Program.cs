@@ -1,7 +1,6 @@
 // Stand-in for Rackspace Cloud Files, for local runs only.
 using System;
 using System.Linq;
-using System.Threading;
 
 namespace QuaneFen.StandIn
 {
@@ -18,13 +17,7 @@ namespace QuaneFen.StandIn
             }
             using (CloudFilesServer server = new CloudFilesServer(port, args.Skip(1).ToArray()))
             {
-                server.Start();
-                Console.WriteLine("Cloud Files stand-in listening on " + server.BaseAddress + " (RackAuthUrl " + server.AuthUrl + ")");
-                // Enter stops it; with no console input (e.g. started with &) it runs until killed.
-                if (Console.ReadLine() == null)
-                {
-                    Thread.Sleep(Timeout.Infinite);
-                }
+                server.Serve("Cloud Files stand-in listening on " + server.BaseAddress + " (RackAuthUrl " + server.AuthUrl + ")");
             }
             return 0;
         }

@@ -49,6 +49,18 @@ namespace QuaneFen.StandIn
             Stop();
         }
 
+        // The programs' run: starts, prints the banner and serves until Enter; with no console
+        // input (e.g. started with &) it runs until killed.
+        public void Serve(string banner)
+        {
+            Start();
+            Console.WriteLine(banner);
+            if (Console.ReadLine() == null)
+            {
+                Thread.Sleep(Timeout.Infinite);
+            }
+        }
+
         protected abstract void Handle(HttpListenerContext ctx);
 
         protected static void Answer(HttpListenerResponse res, int status, byte[] body, string contentType)

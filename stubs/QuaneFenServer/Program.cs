@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 
 namespace QuaneFen.StandIn
 {
@@ -41,13 +40,7 @@ namespace QuaneFen.StandIn
             }
             using (StandInServer server = new StandInServer(port, accounts.ToArray()) { Installer = installer, LatestVersion = latest })
             {
-                server.Start();
-                Console.WriteLine("QuaneFen stand-in listening on " + server.BaseAddress + " (API " + server.ApiUrl + ")");
-                // Enter stops it; with no console input (e.g. started with &) it runs until killed.
-                if (Console.ReadLine() == null)
-                {
-                    Thread.Sleep(Timeout.Infinite);
-                }
+                server.Serve("QuaneFen stand-in listening on " + server.BaseAddress + " (API " + server.ApiUrl + ")");
             }
             return 0;
         }
