@@ -41,6 +41,13 @@ namespace QuaneFen
             {
                 if (!e.Cancelled)
                 {
+                    // A failed download is shown and nothing is installed; Cancel then removes
+                    // what was written
+                    if (e.Error != null)
+                    {
+                        TinyFunctions.LogError(e.Error, false);
+                        return;
+                    }
                     Cancel.IsEnabled = false;
                     Thread.Sleep(100);
                     Properties.Settings.Default.Updated = true;
@@ -99,6 +106,9 @@ namespace QuaneFen
         {
             try
             {
+                // The client is shared, so a later window's download must not call this one
+                Client.DownloadProgressChanged -= DownloadProgressChanged;
+                Client.DownloadFileCompleted -= DownloadFileCompleted;
                 Client.Dispose();
             }
             catch (Exception E)

@@ -52,7 +52,7 @@ namespace QuaneFen
         /// <summary>
         /// Picks the type icon, starts a one-second countdown and docks the window in the
         /// bottom-right corner of the work area. Any exception is logged and the window is left
-        /// half set up.
+        /// half set up; Show does not show it when its timer was never made.
         /// </summary>
         public Popup(string ImageName, double duration, FileType Icon, Grab gInfo, UploadOption UploadOpt)
         {
@@ -84,11 +84,10 @@ namespace QuaneFen
                         break;
                 }
 
-                // The seconds are formatted as text and parsed back, so a duration that is not a
-                // whole number of seconds (for example 1500 ms, giving "1.5") makes
-                // Convert.ToInt32 throw. The catch below then leaves the timer unstarted.
-                this.currentTime = Convert.ToInt32(
-                    TimeSpan.FromMilliseconds(duration).TotalSeconds.ToString());
+                // A duration that is not a whole number of seconds (for example 1500 ms) is
+                // rounded up for the label; totalTime still decides when the fade starts.
+                this.currentTime = Convert.ToInt32(Math.Ceiling(
+                    TimeSpan.FromMilliseconds(duration).TotalSeconds));
                 this.totalTime = duration;
                 this.GrabInfo = gInfo;
 
@@ -179,7 +178,7 @@ namespace QuaneFen
             try
             {
                 Popup popup = new Popup(ImageName, duration, Icon, gInfo, UploadOpt);
-                popup.Show();
+                if (popup.closeTimer != null) popup.Show();
             }
             catch (Exception ex)
             {
@@ -196,7 +195,7 @@ namespace QuaneFen
             try
             {
                 Popup popup = new Popup(ImageName, duration, Icon, gInfo, UploadOpt);
-                popup.Show();
+                if (popup.closeTimer != null) popup.Show();
                 parent.Focus();
             }
             catch (Exception ex)
@@ -416,6 +415,8 @@ namespace QuaneFen
         {
             try
             {
+                // A popup closed before its countdown ends stops its timer, so no tick reaches it
+                this.closeTimer.Dispose();
                 Program.tIcon.Icon = Program.GetIcon(QuaneFen.Properties.Resources.Neutral);
                 Program.tIcon.Text = "QuaneFen";
             }
@@ -429,7 +430,7 @@ namespace QuaneFen
         {
             try
             {
-                if (lblName.Content.ToString().ToLower().Contains("http://"))
+                if (lblName.Content.ToString().ToLower().Contains("http://") || lblName.Content.ToString().ToLower().Contains("https://"))
                 {
                     Process.Start(lblName.Content.ToString());
                 }

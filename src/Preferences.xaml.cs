@@ -1146,7 +1146,7 @@ namespace QuaneFen
                 }
                 else
                 {
-                    if (txtEmail.Text.Length > 0 || txtPassword.Password.Length > 0)
+                    if (txtEmail.Text.Length > 0 && txtPassword.Password.Length > 0)
                     {
                         CheckLogin(txtEmail.Text, UploadFunctions.HashPass(txtPassword.Password));
                     }

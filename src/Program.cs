@@ -628,12 +628,14 @@ namespace QuaneFen
         {
             try
             {
-                // Each call creates a new icon handle through GetHicon. Nothing here destroys it.
-                Bitmap MyBitmap = new Bitmap(myImg);
+                // GetHicon makes a new icon handle on each call; the icon returned is a copy that
+                // owns its own handle, so this one and the bitmap are released here.
+                using (Bitmap MyBitmap = new Bitmap(myImg))
                 using (Graphics graphics = Graphics.FromImage(MyBitmap))
                 {
                     IntPtr iconHandle = MyBitmap.GetHicon();
-                    Icon MyIcon = Icon.FromHandle(iconHandle);
+                    Icon MyIcon = (Icon)Icon.FromHandle(iconHandle).Clone();
+                    DestroyIcon(iconHandle);
                     return MyIcon;
                 }
             }
@@ -643,6 +645,9 @@ namespace QuaneFen
                 return null;
             }
         }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
 
         public static void CreateSendTo()
         {

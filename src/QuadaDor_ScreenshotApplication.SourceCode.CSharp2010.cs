@@ -95,7 +95,7 @@ namespace QuaneFen
                 }
 
                 // If the count is equalant to getting all possible combinations
-                if (counts >= Math.Pow(62, length))
+                if (counts >= Math.Pow(62, originalLetters))
                 {
                     MessageBox.Show("All combinations for " + originalLetters + " letter names have been taken. " + ((originalLetters)+1) + " letter names will be generated instead; we suggest you reflect the change in your preferences to avoid this message in the future.", "Grab names taken", MessageBoxButton.OK, MessageBoxImage.Warning);
                     originalLetters = originalLetters + 1;
@@ -228,13 +228,14 @@ namespace QuaneFen
 
         public static string MimeType(string Filename)
         {
-            string mime = "application/octetstream";
+            string mime = "application/octet-stream";
             string ext = System.IO.Path.GetExtension(Filename).ToLower();
             // The lookup reads HKEY_CLASSES_ROOT, so the result depends on the file types
             // registered on this machine.
             RegistryKey rk = Registry.ClassesRoot.OpenSubKey(ext);
             if (rk != null && rk.GetValue("Content Type") != null)
                 mime = rk.GetValue("Content Type").ToString();
+            if (rk != null) rk.Close();
             return mime;
         }
 

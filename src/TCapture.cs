@@ -103,11 +103,14 @@ namespace QuaneFen
         // Converts a bitmap to a BitmapSource and returns it for use in displaying the image
         public static BitmapSource ConvertFromBitmap(System.Drawing.Bitmap Captured)
         {
+            // CreateBitmapSourceFromHBitmap copies the pixels, so the GDI bitmap is deleted after
+            IntPtr hBmp = Captured.GetHbitmap();
             BitmapSource Capture = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                Captured.GetHbitmap(),
+                hBmp,
                 IntPtr.Zero,
                 Int32Rect.Empty,
                 System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(Captured.Width, Captured.Height));  
+            GDI32.DeleteObject(hBmp);
 
             return Capture;
         }
@@ -117,7 +120,9 @@ namespace QuaneFen
         {
             try
             {
-                BitmapImage image = new BitmapImage(new Uri(sourceUri));
+                // The image is converted to premultiplied 32-bit BGRA, the layout of the locked
+                // bitmap below, whatever format it was decoded in.
+                BitmapSource image = new FormatConvertedBitmap(new BitmapImage(new Uri(sourceUri)), System.Windows.Media.PixelFormats.Pbgra32, null, 0);
                 Bitmap ConvertedImg = new Bitmap(image.PixelWidth, image.PixelHeight, PixelFormat.Format32bppPArgb);
                 // Premultiplied 32-bit ARGB, so that the copied pixels line up with the locked
                 // stride.

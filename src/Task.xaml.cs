@@ -110,6 +110,9 @@ namespace QuaneFen
                     // A second Start while a worker runs is refused; the check and the flag set
                     // share one lock so two callers cannot both start.
                     if ((_TaskIsRunning)) throw new InvalidOperationException("An operation is already in progress.");
+                    // A new run starts with no failure of an earlier run on this Task
+                    _TaskFailed = false;
+                    LastError = null;
                     AsyncOperation async = AsyncOperationManager.CreateOperation(null);
                     AsyncContext asyncContext = new AsyncContext();
                     bool cancelled;
@@ -240,11 +243,12 @@ namespace QuaneFen
                     int percent = Convert.ToInt32(Math.Round(100.00 * (SentBytes / TotalBytes)));
                     this.Progress = percent;
                     RaiseProgressChanged(percent, "Uploading...", async);
-                    // Cancelling here returns without closing the request stream and without
-                    // requesting a response.
+                    // Cancelling here aborts the request, which closes the request stream and the
+                    // connection, and returns without requesting a response.
                     if (asyncContext.IsCancelling)
                     {
                         cancelled = true;
+                        UploadRequest.Abort();
                         return;
                     }
                 }
@@ -368,6 +372,7 @@ namespace QuaneFen
                     if (asyncContext.IsCancelling)
                     {
                         cancelled = true;
+                        AuthRequest.Abort();
                         return;
                     }
                 }
@@ -456,6 +461,7 @@ namespace QuaneFen
                     if (asyncContext.IsCancelling)
                     {
                         cancelled = true;
+                        ftp.Abort();
                         return;
                     }
                 }
@@ -504,13 +510,14 @@ namespace QuaneFen
                 // starts.
                 sftpClient.Put(DesktopPath, Info.Path);
                 LastGrab = new Grab(Info.Url + FinalFileName, "", "");
-                // Close runs only on success; on an exception the connection is left open.
                 sftpClient.Close();
             }
             catch (Exception ex)
             {
                 lock (_sync) { _TaskFailed = true; LastError = ex; }
                 cancelled = false;
+                // A failed listing, copy or Put closes the session too
+                if (sftpClient != null) sftpClient.Close();
             }
         }
 

@@ -185,8 +185,8 @@ namespace QuaneFen
                 }
 					
                 // Modifier keys on their own are not appended as keys.
-                if (e.Key != Key.LeftShift && e.Key != Key.LeftCtrl && e.Key != Key.LeftAlt && e.Key != Key.LWin && e.Key != Key.RightAlt){
-                    if (!tb.Text.Contains(e.Key.ToString()) && Count < 1) {
+                if (e.Key != Key.LeftShift && e.Key != Key.LeftCtrl && e.Key != Key.LeftAlt && e.Key != Key.LWin && e.Key != Key.RightAlt && e.Key != Key.RightShift && e.Key != Key.RightCtrl && e.Key != Key.RWin){
+                    if (!(" + " + tb.Text + " + ").Contains(" + " + e.Key + " + ") && Count < 1) {
                         // While Alt is held, WPF reports the pressed key as System, so such
                         // presses add no key to the box.
                         if (e.Key.ToString() != "System") {

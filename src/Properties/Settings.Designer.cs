@@ -1074,7 +1074,7 @@ namespace QuaneFen.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://downloads.example/app/windows/setup.msi")]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://downloads.example/app/windows/setup.msi")]
         public string DownloadUrl {
             get {
                 return ((string)(this["DownloadUrl"]));

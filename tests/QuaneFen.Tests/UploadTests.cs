@@ -106,11 +106,17 @@ namespace QuaneFen.Tests
             string[,] args = { { "email", Email }, { "passwordhash", UploadFunctions.HashPass("wrong") } };
             string expected;
             using (HttpWebResponse res = Server.MakeRequest(args, "user/verify")) expected = res.Headers["X-Error-Text"];
+            Task task = new Task(new UploadInfo(Email, UploadFunctions.HashPass("wrong"), file), UploadOption.QuaneFen);
             TaskCompletedEventArgs result;
 
-            Assert.Equal("Failed", Run(new Task(new UploadInfo(Email, UploadFunctions.HashPass("wrong"), file), UploadOption.QuaneFen), null, out result));
+            Assert.Equal("Failed", Run(task, null, out result));
             Assert.False(string.IsNullOrEmpty(expected));
             Assert.Equal(expected, result.Error.Message);
+
+            // The same task started again with the right password is not held to the old failure
+            task.Info = new UploadInfo(Email, UploadFunctions.HashPass(Pass), file);
+            Assert.Equal("Completed", Run(task, null, out result));
+            Assert.Null(result.Error);
         }
 
         [Fact]
