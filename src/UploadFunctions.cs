@@ -9,67 +9,6 @@ using Microsoft.Win32;
 
 namespace QuaneFen
 {
-    using System;
-    using System.Security.Cryptography;
-    using System.Text;
-
-    public class CryptographyHelper
-    {
-        const string EntropyValue = "QuadaDor";
-
-        public static string EncryptData(string stringToEncrypt)
-        {
-            try
-            {
-                // LocalMachine scope lets any account on this machine decrypt the value, but not
-                // another machine. DecryptData must pass the same entropy or Unprotect fails. Any
-                // failure returns an empty string instead of throwing.
-                return Convert.ToBase64String(ProtectedData.Protect(Encoding.Unicode.GetBytes(stringToEncrypt), Encoding.Unicode.GetBytes(EntropyValue), DataProtectionScope.LocalMachine));
-            }
-            catch (Exception) { return String.Empty; }
-        }
-
-        public static string DecryptData(string stringToDecrypt)
-        {
-            try
-            {
-                // Null, non-Base64 input, data protected on another machine or with other entropy
-                // all come back as an empty string.
-                return Encoding.Unicode.GetString(ProtectedData.Unprotect(Convert.FromBase64String(stringToDecrypt), Encoding.Unicode.GetBytes(EntropyValue), DataProtectionScope.LocalMachine));
-            }
-            catch (Exception) { return String.Empty; }
-        }
-    }
-}
-namespace QuaneFen
-{
-	using System;
-	using System.Windows;
-	using System.Windows.Controls;
-	using System.Windows.Media;
-
-	public class SocialButton : Button
-	{
-		public static readonly DependencyProperty SocialIconProperty = DependencyProperty.Register("SocialIcon", typeof(ImageSource), typeof(SocialButton), new PropertyMetadata(null));
-		public static readonly DependencyProperty IsOnProperty = DependencyProperty.Register("IsOn", typeof(bool), typeof(SocialButton), new PropertyMetadata(false));
-		public SocialButton() {}
-		
-		public ImageSource SocialIcon
-		{
-			get { return (ImageSource)this.GetValue(SocialIconProperty); }
-			set { this.SetValue(SocialIconProperty, value); }
-		}
-		
-		public bool IsOn
-		{
-			get { return (bool)this.GetValue(IsOnProperty); }
-			set { this.SetValue(IsOnProperty, value); }
-		}
-	}
-}
-
-namespace QuaneFen
-{
     class UploadFunctions
     {
         public static string GenerateName(ArrayList files, int length, bool prefix, string prefixText, string file)
