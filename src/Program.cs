@@ -32,11 +32,11 @@ namespace QuaneFen
             try
             {
                 // Remove the app path/location argument if it exists
-                if (args.Contains(Application.ResourceAssembly.Location.ToString()))
+                if (args.Contains(Application.ResourceAssembly.Location))
                 {
                     // The list may include the executable's own path. Removing it leaves only file
                     // paths, so the counts below mean the number of files.
-                    args.Remove(Application.ResourceAssembly.Location.ToString());
+                    args.Remove(Application.ResourceAssembly.Location);
                 }
 
                 // Invoke the Uploadiag for multiple files
@@ -76,27 +76,27 @@ namespace QuaneFen
             try
             {
                 // Define the upload service list
-                ToolStripMenuItem QuaneFen = new ToolStripMenuItem("QuaneFen") { Checked = (Properties.Settings.Default.UploadOption == 0 ? true : false) };
+                ToolStripMenuItem QuaneFen = new ToolStripMenuItem("QuaneFen") { Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.QuaneFen };
                 QuaneFen.Click += UploadServiceItm_Click;
 
                 // FTP and SFTP are enabled only for Basic and Pro accounts. Any other account type
                 // sees them greyed out.
-                ToolStripMenuItem FTP = new ToolStripMenuItem("FTP") { Checked = (Properties.Settings.Default.UploadOption == 1 ? true : false), Enabled = (User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro ? true : false) };
+                ToolStripMenuItem FTP = new ToolStripMenuItem("FTP") { Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.FTP, Enabled = User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro };
                 FTP.Click += UploadServiceItm_Click;
 
-                ToolStripMenuItem SFTP = new ToolStripMenuItem("SFTP"){ Checked = (Properties.Settings.Default.UploadOption == 2 ? true : false), Enabled = (User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro ? true : false)};
+                ToolStripMenuItem SFTP = new ToolStripMenuItem("SFTP"){ Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.SFTP, Enabled = User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro};
                 SFTP.Click += UploadServiceItm_Click;
 
                 // MobileMe and Amazon S3 are always disabled, but they can still show as checked
                 // if the saved option is 3 or 4.
-                ToolStripMenuItem MobileMe = new ToolStripMenuItem("MobileMe") { Checked = (Properties.Settings.Default.UploadOption == 3 ? true : false), Enabled = false };
+                ToolStripMenuItem MobileMe = new ToolStripMenuItem("MobileMe") { Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.MobileMe, Enabled = false };
                 MobileMe.Click += UploadServiceItm_Click;
 
-                ToolStripMenuItem AS3 = new ToolStripMenuItem("Amazon S3") { Checked = (Properties.Settings.Default.UploadOption == 4 ? true : false), Enabled = false };
+                ToolStripMenuItem AS3 = new ToolStripMenuItem("Amazon S3") { Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.AmazonS3, Enabled = false };
                 AS3.Click += UploadServiceItm_Click;
 
                 // Rackspace is enabled for Pro accounts only.
-                ToolStripMenuItem Rackspace = new ToolStripMenuItem("Rackspace") { Checked = (Properties.Settings.Default.UploadOption == 5 ? true : false), Enabled = (User.AccountType == AccountType.Pro ? true : false) };
+                ToolStripMenuItem Rackspace = new ToolStripMenuItem("Rackspace") { Checked = Properties.Settings.Default.UploadOption == (int)UploadOption.RackspaceCloud, Enabled = User.AccountType == AccountType.Pro };
                 Rackspace.Click += UploadServiceItm_Click;
 
                 // Clear all existing termsp drop down items to allow re-population
@@ -195,7 +195,7 @@ namespace QuaneFen
                     using (HttpWebResponse response = Server.MakeAsynchronousRequest(urilist, "user/recent.xml"))
                     {
                         // Check we have a response and we have no error requesting
-                        if (response == null || ((response != null) && (response.Headers.ToString().Contains("X-Error-Text"))))
+                        if (response == null || response.Headers.ToString().Contains("X-Error-Text"))
                         {
                             // Alert the user and do not upload the image if we have an error, show the error
                             if (response == null)
@@ -219,11 +219,11 @@ namespace QuaneFen
                         {
                             using (StreamReader s = new StreamReader(response.GetResponseStream()))
                             {
-                                string Response = s.ReadToEnd();
+                                string responseText = s.ReadToEnd();
                                 s.Close();
                                 // GetGrabList returns null on a parse failure, which leads to the
                                 // "Syncing failed" branch below.
-                                Grabs = GetGrabList(Response);
+                                Grabs = GetGrabList(responseText);
                             }
                         }
                     }
@@ -272,13 +272,13 @@ namespace QuaneFen
                 XmlDocument doc = new XmlDocument();
                 doc.InnerXml = rXml;
                 XmlElement root = doc.DocumentElement;
-                XmlNodeList ApiRequest = root.SelectNodes("grab");
+                XmlNodeList grabNodes = root.SelectNodes("grab");
 
                 // Setup grabs into a list ready for use
                 List<Grab> Grabs = new List<Grab>();
                 // Only direct "grab" children of the root are read. A missing attribute throws,
                 // which drops the whole list to null.
-                foreach (XmlElement node in ApiRequest)
+                foreach (XmlElement node in grabNodes)
                 {
                     Grab grab = new Grab();
                     grab.id = node.Attributes["id"].InnerText;
@@ -372,9 +372,9 @@ namespace QuaneFen
                 ToolStripMenuItem item = sender as ToolStripMenuItem;
 
                 // Disable all items
-                foreach (ToolStripMenuItem menuitems in item.GetCurrentParent().Items)
+                foreach (ToolStripMenuItem menuItem in item.GetCurrentParent().Items)
                 {
-                    menuitems.Checked = false;
+                    menuItem.Checked = false;
                 }
 
                 item.Checked = true;
@@ -383,27 +383,27 @@ namespace QuaneFen
                 // labels in PopulateUploadService.
                 if (item.Text == "QuaneFen")
                 {
-                    Properties.Settings.Default.UploadOption = 0;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.QuaneFen;
                 }
                 else if (item.Text == "FTP")
                 {
-                    Properties.Settings.Default.UploadOption = 1;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.FTP;
                 }
                 else if (item.Text == "SFTP")
                 {
-                    Properties.Settings.Default.UploadOption = 2;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.SFTP;
                 }
                 else if (item.Text == "MobileMe")
                 {
-                    Properties.Settings.Default.UploadOption = 3;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.MobileMe;
                 }
                 else if (item.Text == "Amazon S3")
                 {
-                    Properties.Settings.Default.UploadOption = 4;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.AmazonS3;
                 }
                 else if (item.Text == "Rackspace")
                 {
-                    Properties.Settings.Default.UploadOption = 5;
+                    Properties.Settings.Default.UploadOption = (int)UploadOption.RackspaceCloud;
                 }
 
                 // Saving here keeps the chosen service across restarts.
@@ -425,14 +425,14 @@ namespace QuaneFen
                     // Option 0 allows only JPEG and PNG. Other services allow more types, but only
                     // for Basic and Pro accounts. Any other account keeps the dialog's default
                     // filter.
-                    if (Properties.Settings.Default.UploadOption == 0)
+                    if (Properties.Settings.Default.UploadOption == (int)UploadOption.QuaneFen)
                     {
                         dlg.DefaultExt = ".png";
                         dlg.Filter = "Image Files (JPEG,PNG)|*.jpg;*.jpeg;*.png|JPEG Files(*.jpg;*.jpeg)|*.jpg;*.jpeg|PNG Files(*.png)|*.png";
                     }
                     else
                     {
-                        if ((User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro))
+                        if (User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro)
                         {
                             dlg.Filter = "Image Files (JPEG,PNG,GIF,BMP)|*.jpg;*.jpeg;*.gif;*.bmp;*.png|All files (*.*)|*.*";
                             dlg.FilterIndex = 1;
