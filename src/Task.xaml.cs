@@ -104,12 +104,12 @@ namespace QuaneFen
                 // A value with no matching case leaves worker null and is reported as "Please
                 // select an upload option."
                 if (worker == null) throw new NullReferenceException("Please select an upload option.");
-                AsyncCallback TaskCompletedCallback = new AsyncCallback(this.TaskCompletedCallback);
+                AsyncCallback completedCallback = new AsyncCallback(this.TaskCompletedCallback);
                 lock (_sync)
                 {
                     // A second Start while a worker runs is refused; the check and the flag set
                     // share one lock so two callers cannot both start.
-                    if ((_TaskIsRunning)) throw new InvalidOperationException("An operation is already in progress.");
+                    if (_TaskIsRunning) throw new InvalidOperationException("An operation is already in progress.");
                     // A new run starts with no failure of an earlier run on this Task
                     _TaskFailed = false;
                     LastError = null;
@@ -119,7 +119,7 @@ namespace QuaneFen
                     // The out argument passed to BeginInvoke is not the value the worker writes;
                     // the real cancelled flag is read back from EndInvoke in the completion
                     // callback.
-                    worker.BeginInvoke(async, asyncContext, out cancelled, TaskCompletedCallback, async);
+                    worker.BeginInvoke(async, asyncContext, out cancelled, completedCallback, async);
                     // The context is stored under the same lock as the running flag, so
                     // CancelAsync either sees no context or sees the one belonging to this run.
                     _TaskContext = asyncContext;
@@ -167,20 +167,20 @@ namespace QuaneFen
             }
             // One argument object serves all three outcomes; its Cancelled field is always false,
             // so handlers tell a cancel apart only by which event fires.
-            var testing = new TaskCompletedEventArgs(LastError != null ? (Exception)LastError : (Exception)null, false, LastGrab, null);
+            var result = new TaskCompletedEventArgs(LastError, false, LastGrab, null);
             // Cancellation is checked before failure, and failure before success; a worker that
             // sets both cancelled and _TaskFailed is reported as cancelled.
             if (cancelled)
             {
-                async.PostOperationCompleted(e => this.OnTaskCancelled((TaskCompletedEventArgs)e), testing);
+                async.PostOperationCompleted(e => this.OnTaskCancelled((TaskCompletedEventArgs)e), result);
             }
             else if (_TaskFailed)
             {
-                async.PostOperationCompleted(e => this.OnTaskFailed((TaskCompletedEventArgs)e), testing);
+                async.PostOperationCompleted(e => this.OnTaskFailed((TaskCompletedEventArgs)e), result);
             }
             else
             {
-                async.PostOperationCompleted(e => this.OnTaskCompleted((TaskCompletedEventArgs)e), testing);
+                async.PostOperationCompleted(e => this.OnTaskCompleted((TaskCompletedEventArgs)e), result);
             }
         }
 
@@ -192,9 +192,8 @@ namespace QuaneFen
                 RaiseProgressChanged(0, "Connecting to server...", async);
                 Dictionary<string, string> parameters = new Dictionary<string, string>() { { "email", Info.Username }, { "passwordhash", Info.Password }, { "description", "" }, { "title", "" } };
                 HttpWebRequest UploadRequest = (HttpWebRequest)WebRequest.Create(new Uri(Settings.Default.ApiUrl + "grab/upload"));
-                // The boundary comes from the current tick count in hex; prefixing "--" and then
-                // taking Substring(2) leaves just the hex digits.
-                UploadRequest.ContentType = "multipart/form-data; boundary=" + ("--" + DateTime.Now.Ticks.ToString("x")).Substring(2);
+                // The boundary comes from the current tick count in hex.
+                UploadRequest.ContentType = "multipart/form-data; boundary=" + DateTime.Now.Ticks.ToString("x");
                 UploadRequest.Method = "POST";
                 UploadRequest.Timeout = 180000;
                 UploadRequest.UserAgent = "QuaneFen Windows " + Assembly.GetExecutingAssembly().GetName().Version.ToString() + " API/2";
@@ -203,11 +202,11 @@ namespace QuaneFen
                 UploadRequest.AllowWriteStreamBuffering = false;
                 UploadRequest.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
                 UploadStream PostStream = new UploadStream(Encoding.ASCII);
-                string ContentType = UploadRequest.ContentType;
+                string boundary = UploadRequest.ContentType;
                 // The boundary is read back from the header text; 9 is the length of "boundary=",
                 // so only the value after it remains.
-                ContentType = ContentType.Substring(ContentType.IndexOf("boundary=") + 9);
-                PostStream.WriteLine("--" + ContentType);
+                boundary = boundary.Substring(boundary.IndexOf("boundary=") + 9);
+                PostStream.WriteLine("--" + boundary);
                 PostStream.WriteLine("Content-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"", "upload", Path.GetFileName(Info.LocalFile));
                 PostStream.WriteLine("Content-Type: " + UploadFunctions.MimeType(Info.LocalFile));
                 PostStream.WriteLine();
@@ -215,14 +214,14 @@ namespace QuaneFen
                 PostStream.WriteLine();
                 foreach (KeyValuePair<string, string> kvp in parameters)
                 {
-                    PostStream.WriteLine("--" + ContentType);
+                    PostStream.WriteLine("--" + boundary);
                     PostStream.WriteLine("Content-Disposition: form-data; name=\"{0}\"", kvp.Key);
                     PostStream.WriteLine();
                     PostStream.WriteLine(kvp.Value);
                 }
                 // The closing delimiter carries a trailing "--" after the boundary, as
                 // multipart/form-data requires.
-                PostStream.WriteLine("--" + ContentType + "--");
+                PostStream.WriteLine("--" + boundary + "--");
                 PostStream.Position = 0;
                 this.SentBytes = 0;
                 this.Progress = 0;
@@ -254,17 +253,17 @@ namespace QuaneFen
                 }
                 RequestStream.Close();
                 PostStream.Close();
-                using (HttpWebResponse WebResponse = (HttpWebResponse)UploadRequest.GetResponse())
+                using (HttpWebResponse response = (HttpWebResponse)UploadRequest.GetResponse())
                 {
                     // Success is read from the X-Grab-URL response header, failure from
                     // X-Error-Text; with neither the task fails with "Unknown error."
-                    if (WebResponse.Headers.ToString().Contains("X-Grab-URL"))
+                    if (response.Headers.ToString().Contains("X-Grab-URL"))
                     {
-                        LastGrab = new Grab(WebResponse.Headers["X-Grab-URL"], "", "", WebResponse.Headers["X-Grab-ID"], WebResponse.Headers["X-Grab-Date"]);
+                        LastGrab = new Grab(response.Headers["X-Grab-URL"], "", "", response.Headers["X-Grab-ID"], response.Headers["X-Grab-Date"]);
                     }
-                    else if (WebResponse.Headers.ToString().Contains("X-Error-Text"))
+                    else if (response.Headers.ToString().Contains("X-Error-Text"))
                     {
-                        LastError = new Exception(WebResponse.Headers["X-Error-Text"]);
+                        LastError = new Exception(response.Headers["X-Error-Text"]);
                         lock (_sync) { _TaskFailed = true; }
                     }
                     else
@@ -289,21 +288,21 @@ namespace QuaneFen
                 RaiseProgressChanged(0, "Generating auth token...", async);
                 // The first request exchanges user name and key for a token and the storage and
                 // CDN management base URLs used by every later request.
-                HttpWebRequest AuthRequest = (HttpWebRequest)WebRequest.Create(Settings.Default.RackAuthUrl);
-                AuthRequest.Method = "GET";
-                AuthRequest.Headers.Add("X-Auth-User", Info.Username);
-                AuthRequest.Headers.Add("X-Auth-Key", Info.Password);
-                AuthRequest.ContentType = "text/plain";
-                AuthRequest.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
+                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(Settings.Default.RackAuthUrl);
+                request.Method = "GET";
+                request.Headers.Add("X-Auth-User", Info.Username);
+                request.Headers.Add("X-Auth-Key", Info.Password);
+                request.ContentType = "text/plain";
+                request.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
                 string
                     RackspaceStorageUri,
                     RackspaceAuthToken,
                     RackspaceCDNMURL;
-                using (HttpWebResponse AuthResponse = (HttpWebResponse)AuthRequest.GetResponse())
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    RackspaceStorageUri = AuthResponse.Headers["X-Storage-Url"];
-                    RackspaceAuthToken = AuthResponse.Headers["X-Auth-Token"];
-                    RackspaceCDNMURL = AuthResponse.Headers["X-CDN-Management-Url"];
+                    RackspaceStorageUri = response.Headers["X-Storage-Url"];
+                    RackspaceAuthToken = response.Headers["X-Auth-Token"];
+                    RackspaceCDNMURL = response.Headers["X-CDN-Management-Url"];
                 }
                 if (asyncContext.IsCancelling)
                 {
@@ -313,15 +312,15 @@ namespace QuaneFen
                 RaiseProgressChanged(0, "Getting CDN Uri...", async);
                 // A HEAD on the container at the CDN management URL returns the public CDN base
                 // used to build the final link.
-                AuthRequest = (HttpWebRequest)WebRequest.Create(RackspaceCDNMURL + Info.Path);
-                AuthRequest.Method = "HEAD";
-                AuthRequest.Headers.Clear();
-                AuthRequest.Headers.Add("X-Auth-Token", RackspaceAuthToken);
-                AuthRequest.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
+                request = (HttpWebRequest)WebRequest.Create(RackspaceCDNMURL + Info.Path);
+                request.Method = "HEAD";
+                request.Headers.Clear();
+                request.Headers.Add("X-Auth-Token", RackspaceAuthToken);
+                request.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
                 string RackspaceFinalURI;
-                using (HttpWebResponse AuthResponse = (HttpWebResponse)AuthRequest.GetResponse())
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    RackspaceFinalURI = AuthResponse.Headers["X-CDN-URI"];
+                    RackspaceFinalURI = response.Headers["X-CDN-URI"];
                 }
                 if (asyncContext.IsCancelling)
                 {
@@ -331,15 +330,15 @@ namespace QuaneFen
                 RaiseProgressChanged(0, "Generating unique name…", async);
                 // The container listing is fetched as XML so GenerateName can avoid names already
                 // present.
-                AuthRequest = (HttpWebRequest)WebRequest.Create(RackspaceStorageUri + Info.Path + "?format=xml");
-                AuthRequest.Method = "GET";
-                AuthRequest.Headers.Clear();
-                AuthRequest.Headers.Add("X-Auth-Token", RackspaceAuthToken);
-                AuthRequest.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
+                request = (HttpWebRequest)WebRequest.Create(RackspaceStorageUri + Info.Path + "?format=xml");
+                request.Method = "GET";
+                request.Headers.Clear();
+                request.Headers.Add("X-Auth-Token", RackspaceAuthToken);
+                request.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
                 string FinalFileName;
-                using (HttpWebResponse AuthResponse = (HttpWebResponse)AuthRequest.GetResponse())
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    FinalFileName = UploadFunctions.GenerateName(UploadFunctions.GetRackList(new StreamReader(AuthResponse.GetResponseStream()).ReadToEnd().ToString()), Info.Length, Info.AddPrefix, Info.Prefix, Info.LocalFile);
+                    FinalFileName = UploadFunctions.GenerateName(UploadFunctions.GetRackList(new StreamReader(response.GetResponseStream()).ReadToEnd()), Info.Length, Info.AddPrefix, Info.Prefix, Info.LocalFile);
                 }
                 if (asyncContext.IsCancelling)
                 {
@@ -347,19 +346,19 @@ namespace QuaneFen
                     return;
                 }
                 RaiseProgressChanged(0, "Connecting to server...", async);
-                AuthRequest = (HttpWebRequest)WebRequest.Create(RackspaceStorageUri + Info.Path + FinalFileName);
-                AuthRequest.Headers.Clear();
-                AuthRequest.Headers.Add("X-Auth-Token", RackspaceAuthToken);
-                AuthRequest.Method = "PUT";
-                AuthRequest.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
+                request = (HttpWebRequest)WebRequest.Create(RackspaceStorageUri + Info.Path + FinalFileName);
+                request.Headers.Clear();
+                request.Headers.Add("X-Auth-Token", RackspaceAuthToken);
+                request.Method = "PUT";
+                request.Proxy = Settings.Default.ProxyEnabled ? User.GetProxy() : null;
                 UploadStream PostStream = new UploadStream(new ASCIIEncoding());
                 PostStream.Write(File.ReadAllBytes(Info.LocalFile));
                 PostStream.Position = 0;
                 this.SentBytes = 0;
                 this.Progress = 0;
                 this.TotalBytes = PostStream.Length;
-                AuthRequest.ContentLength = PostStream.Length;
-                Stream RequestStream = AuthRequest.GetRequestStream();
+                request.ContentLength = PostStream.Length;
+                Stream RequestStream = request.GetRequestStream();
                 byte[] TempBuffer = new byte[Math.Min(1024, PostStream.Length)];
                 int iRead = 0;
                 while ((iRead = PostStream.Read(TempBuffer, 0, TempBuffer.Length)) > 0)
@@ -372,15 +371,15 @@ namespace QuaneFen
                     if (asyncContext.IsCancelling)
                     {
                         cancelled = true;
-                        AuthRequest.Abort();
+                        request.Abort();
                         return;
                     }
                 }
                 RequestStream.Close();
                 PostStream.Close();
-                using (HttpWebResponse AuthResponse = (HttpWebResponse)AuthRequest.GetResponse())
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    string CompletionMessage = (new StreamReader(AuthResponse.GetResponseStream()).ReadToEnd());
+                    string CompletionMessage = (new StreamReader(response.GetResponseStream()).ReadToEnd());
                     // Success is decided by the text "201 Created" in the response body; any other
                     // body becomes the error message.
                     if (CompletionMessage.Contains("201 Created"))
@@ -500,7 +499,7 @@ namespace QuaneFen
                 string FinalFileName = UploadFunctions.GenerateName(sftpClient.GetFileList(Info.Path), Info.Length, Info.AddPrefix, Info.Prefix, Info.LocalFile);
                 // The capture is renamed by copying it to the desktop under the generated name and
                 // deleting the original, because Put uploads under the local file's name.
-                string DesktopPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).ToString() + "\\" + FinalFileName;
+                string DesktopPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop) + "\\" + FinalFileName;
                 File.Copy(Info.LocalFile, DesktopPath);
                 File.Delete(Info.LocalFile);
                 // Info.LocalFile now points at the desktop copy, so later users of Info see the
