@@ -146,7 +146,7 @@ namespace QuaneFen
                         NotMember(true);
                     }
                     FadeElement(Login, 1, 0, TimeSpan.FromMilliseconds(700), null);
-                    FadeElement(LoggedIn, 0, 1, TimeSpan.FromMilliseconds(700), SignInAnnimation);
+                    FadeElement(LoggedIn, 0, 1, TimeSpan.FromMilliseconds(700), SignInAnimation);
                 }
                 else
                 {
@@ -277,8 +277,7 @@ namespace QuaneFen
                 {
                     // Blurs the settings while the modal dialog is open. The blur is removed
                     // whether or not a file was picked.
-                    BlurEffect be = new BlurEffect { Radius = 3 };
-                    tcSettings.Effect = be;
+                    tcSettings.Effect = new BlurEffect { Radius = 3 };
 
                     OpenFileDialog ofd = new OpenFileDialog()
                     {
@@ -313,8 +312,7 @@ namespace QuaneFen
         {
             try
             {
-                BlurEffect be = new BlurEffect { Radius = 3 };
-                tcSettings.Effect = be;
+                tcSettings.Effect = new BlurEffect { Radius = 3 };
                 Program.StartProcess("Loading hotkeys window..");
                 if (Program.HotkeysRef.IsVisible)
                 {
@@ -358,8 +356,7 @@ namespace QuaneFen
                     // the setting, IsLoaded is false, so no dialog appears.
                     if (this.IsLoaded)
                     {
-                        BlurEffect be = new BlurEffect { Radius = 3 };
-                        tcSettings.Effect = be;
+                        tcSettings.Effect = new BlurEffect { Radius = 3 };
 
                         using (System.Windows.Forms.FolderBrowserDialog fb = new System.Windows.Forms.FolderBrowserDialog())
                         {
@@ -933,13 +930,13 @@ namespace QuaneFen
                 {
                     // Five random characters are added to the file name, so repeated tests use
                     // different file names.
-                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
+                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
                     TCapture.GetBitmapFromBitmapSource("pack://application:,,,/QuaneFen.ico").Save(iPath);
 
                     // The test button stays disabled until the task reports success or failure,
                     // which prevents overlapping tests.
                     testFTP.btnTest.IsEnabled = false;
-                    UploadInfo uploadInfo = new UploadInfo(txtFTPusername.Text, txtFTPpassword.Password, UploadFunctions.DirParse(txtFTPpath.Text), UploadFunctions.UrlParse(txtFTPurl.Text), UploadFunctions.FtpServerParse(txtFTPserver.Text), neFTPLength.Value, (chkFTPAddPrefix.IsChecked == true ? true : false), txtFTPPrefix.Text, iPath);
+                    UploadInfo uploadInfo = new UploadInfo(txtFTPusername.Text, txtFTPpassword.Password, UploadFunctions.DirParse(txtFTPpath.Text), UploadFunctions.UrlParse(txtFTPurl.Text), UploadFunctions.FtpServerParse(txtFTPserver.Text), neFTPLength.Value, chkFTPAddPrefix.IsChecked == true, txtFTPPrefix.Text, iPath);
                     Task test = new Task(uploadInfo, UploadOption.FTP);
                     testFTP.IsIndeterminate = true;
                     // The progress bar stays indeterminate until the first report above 0%.
@@ -987,13 +984,13 @@ namespace QuaneFen
             {
                 if (User.AccountType == AccountType.Basic || User.AccountType == AccountType.Pro)
                 {
-                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
+                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
                     TCapture.GetBitmapFromBitmapSource("pack://application:,,,/QuaneFen.ico").Save(iPath);
 
                     testSFTP.btnTest.IsEnabled = false;
                     // Convert.ToInt32 throws for an empty port or one too large for an int. The
                     // catch below then logs the error and re-enables the button.
-                    UploadInfo uploadInfo = new UploadInfo(txtSFTPusername.Text, txtSFTPpassword.Password, UploadFunctions.DirParse(txtSFTPpath.Text), UploadFunctions.UrlParse(txtSFTPurl.Text), UploadFunctions.SftpServerParse(txtSFTPserver.Text), Convert.ToInt32(txtSFTPport.Text), neSFTPLength.Value, (chkSFTPAddPrefix.IsChecked == true ? true : false), txtSFTPPrefix.Text, iPath);
+                    UploadInfo uploadInfo = new UploadInfo(txtSFTPusername.Text, txtSFTPpassword.Password, UploadFunctions.DirParse(txtSFTPpath.Text), UploadFunctions.UrlParse(txtSFTPurl.Text), UploadFunctions.SftpServerParse(txtSFTPserver.Text), Convert.ToInt32(txtSFTPport.Text), neSFTPLength.Value, chkSFTPAddPrefix.IsChecked == true, txtSFTPPrefix.Text, iPath);
                     Task test = new Task(uploadInfo, UploadOption.SFTP);
                     testSFTP.IsIndeterminate = true;
                     test.TaskProgressChanged += (senders, es) =>
@@ -1065,11 +1062,11 @@ namespace QuaneFen
                 // Rackspace testing requires a Pro account. Basic accounts are refused.
                 if (User.AccountType == AccountType.Pro)
                 {
-                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
+                    string iPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\UploadTest" + TinyFunctions.RandomString(5) + ".png";
                     TCapture.GetBitmapFromBitmapSource("pack://application:,,,/QuaneFen.ico").Save(iPath);
 
                     testRackSpace.btnTest.IsEnabled = false;
-                    UploadInfo uploadInfo = new UploadInfo(txtRackUsername.Text, txtRackPassword.Password, UploadFunctions.RackDir(txtRackPath.Text), neRackLength.Value, (chkRackAddPrefix.IsChecked == true ? true : false), txtRackPrefix.Text, UploadFunctions.GetEncoding(cboRackEncoding.SelectedIndex), iPath);
+                    UploadInfo uploadInfo = new UploadInfo(txtRackUsername.Text, txtRackPassword.Password, UploadFunctions.RackDir(txtRackPath.Text), neRackLength.Value, chkRackAddPrefix.IsChecked == true, txtRackPrefix.Text, UploadFunctions.GetEncoding(cboRackEncoding.SelectedIndex), iPath);
                     Task test = new Task(uploadInfo, UploadOption.RackspaceCloud);
                     testRackSpace.IsIndeterminate = true;
                     test.TaskProgressChanged += (senders, es) =>
@@ -1122,7 +1119,7 @@ namespace QuaneFen
                 Properties.Settings.Default.ProxyPort = txtProxyPort.Text;
                 Properties.Settings.Default.ProxyUser = txtProxyUsername.Text;
                 Properties.Settings.Default.ProxyPassword = CryptographyHelper.EncryptData(txtProxyPassword.Password);
-                Properties.Settings.Default.ProxyEnabled = (chkProxyEnabled.IsChecked == true ? true : false);
+                Properties.Settings.Default.ProxyEnabled = chkProxyEnabled.IsChecked == true;
                 Properties.Settings.Default.Save();
                 MessageBox.Show("Your proxy settings have been saved.", "Saved", MessageBoxButton.OK, MessageBoxImage.Information);
             }
@@ -1162,7 +1159,7 @@ namespace QuaneFen
         /// Runs after the fade-in. The signed-in panel goes on top and takes input. Without the
         /// z-order swap, the now-invisible Login grid would still catch clicks.
         /// </summary>
-        private void SignInAnnimation(object sender, EventArgs e)
+        private void SignInAnimation(object sender, EventArgs e)
         {
             Login.IsEnabled = false;
             LoggedIn.IsEnabled = true;
@@ -1275,7 +1272,7 @@ namespace QuaneFen
 
             //Makes sure that no prefences are for member only services
             tcUpload.SelectedIndex = 0;
-            Properties.Settings.Default.UploadOption = 0;
+            Properties.Settings.Default.UploadOption = (int)UploadOption.QuaneFen;
             Properties.Settings.Default.Save();
         }
 
@@ -1297,10 +1294,10 @@ namespace QuaneFen
 
         private void ClearMemberSettings()
         {
-            var ls = new System.Collections.Generic.List<PasswordBox>() { txtFTPpassword, txtSFTPpassword, txtMMpassword, txtAmazonPassword, txtRackPassword };
-            foreach (var l in ls)
+            var passwordBoxes = new System.Collections.Generic.List<PasswordBox>() { txtFTPpassword, txtSFTPpassword, txtMMpassword, txtAmazonPassword, txtRackPassword };
+            foreach (var box in passwordBoxes)
             {
-                l.Clear();
+                box.Clear();
             }
             TinyFunctions.ClearMemberSettings();
         }
@@ -1313,17 +1310,16 @@ namespace QuaneFen
         {
             try
             {
-                BlurEffect be = new BlurEffect { Radius = 3 };
-                tcSettings.Effect = be;
+                tcSettings.Effect = new BlurEffect { Radius = 3 };
                 // Pumps pending UI messages so the blur is drawn before the blocking request.
                 TinyFunctions.DoEvents();
 
                 string[,] args = new string[,] { { "email", Username }, { "passwordhash", Password } };
 
-                using (HttpWebResponse res = (HttpWebResponse)Server.MakeRequest(args, "user/verify"))
+                using (HttpWebResponse res = Server.MakeRequest(args, "user/verify"))
                 {
                     //This check is for when using the old site.
-                    if (res == null || (res != null && res.Headers.ToString().Contains("X-Error-Text")))
+                    if (res == null || res.Headers.ToString().Contains("X-Error-Text"))
                     {
                         if (res == null)
                         {
@@ -1388,7 +1384,7 @@ namespace QuaneFen
                         }
 
                         FadeElement(Login, 1, 0, TimeSpan.FromMilliseconds(700), null);
-                        FadeElement(LoggedIn, 0, 1, TimeSpan.FromMilliseconds(700), SignInAnnimation);
+                        FadeElement(LoggedIn, 0, 1, TimeSpan.FromMilliseconds(700), SignInAnimation);
                         Program.PopulateMenu();
                     }
                 }
