@@ -104,15 +104,15 @@ namespace QuaneFen
                     new Duration(TimeSpan.FromMilliseconds(200)));
             Storyboard.SetTargetProperty(widthAnimation, new PropertyPath("(0)", WidthProperty));
 
-            DoubleAnimation heigthAnimation = new DoubleAnimation(
+            DoubleAnimation heightAnimation = new DoubleAnimation(
                     size.Height,
                     NewSize.Height,
                     new Duration(TimeSpan.FromMilliseconds(200)));
-            Storyboard.SetTargetProperty(heigthAnimation, new PropertyPath("(0)", HeightProperty));
+            Storyboard.SetTargetProperty(heightAnimation, new PropertyPath("(0)", HeightProperty));
 
 
             storyboard.Children.Add(widthAnimation);
-            storyboard.Children.Add(heigthAnimation);
+            storyboard.Children.Add(heightAnimation);
 
             return storyboard;
         }

@@ -19,30 +19,30 @@ namespace QuaneFen
         //Contructor
         public Hotkey(int Mods, int id, Keys k, HotkeyPressedEvent h)
         {
-            List<Modifiers> _Modifiers = new List<Modifiers>();
+            List<Modifiers> modifiers = new List<Modifiers>();
             // Each modifier flag is tested separately, so a combined mask such as Alt plus Control
             // yields both entries.
             if ((Mods & (int)Modifiers.Alt) == (int)Modifiers.Alt)
             {
-                _Modifiers.Add(Modifiers.Alt);
+                modifiers.Add(Modifiers.Alt);
             }
 
             if ((Mods & (int)Modifiers.Control) == (int)Modifiers.Control)
             {
-                _Modifiers.Add(Modifiers.Control);
+                modifiers.Add(Modifiers.Control);
             }
 
             if ((Mods & (int)Modifiers.Shift) == (int)Modifiers.Shift)
             {
-                _Modifiers.Add(Modifiers.Shift);
+                modifiers.Add(Modifiers.Shift);
             }
 
             if ((Mods & (int)Modifiers.Windows) == (int)Modifiers.Windows)
             {
-                _Modifiers.Add(Modifiers.Windows);
+                modifiers.Add(Modifiers.Windows);
             }
 
-            Modifers = _Modifiers;
+            Modifers = modifiers;
 
             this.id = id;
             vk = k;
@@ -59,7 +59,7 @@ namespace QuaneFen
         }
 
         //Contructor based off of string (Yay!! I love it! :p)
-        public Hotkey(string Hotkey, int id, HotkeyPressedEvent h)
+        public Hotkey(string combo, int id, HotkeyPressedEvent h)
         {
             //This rejects strings without an actual hotkey
             Regex rx = new Regex(@"(?:(?:(?<win>win)|(?<ctrl>ctrl|control|ctl)|(?<alt>alt)|(?<shift>shift))\s*(?:[\|+-])\s*)+(?<key>.*)", RegexOptions.IgnoreCase);
@@ -67,7 +67,7 @@ namespace QuaneFen
             // The list always starts with Modifiers.None, so ToString prints "None + " first.
             List<Modifiers> modifiers = new List<Modifiers>() { Modifiers.None };
 
-            Match m = rx.Match(Hotkey);
+            Match m = rx.Match(combo);
 
             // Execution goes on after the message. On a failed match the key group is empty, so
             // Enum.Parse throws.

@@ -20,11 +20,11 @@ namespace QuaneFen
         /// </summary>
         private Timer closeTimer;
         /// <summary>
-        /// Whole seconds left, shown in lblClosing. It counts down beside totalTime, which holds
-        /// milliseconds and decides when the fade starts.
+        /// Whole seconds left, shown in lblClosing. It counts down beside millisecondsLeft, which
+        /// decides when the fade starts.
         /// </summary>
-        private int currentTime;
-        private double totalTime;
+        private int secondsLeft;
+        private double millisecondsLeft;
 
         private UploadOption UploadOpt;
 
@@ -85,10 +85,10 @@ namespace QuaneFen
                 }
 
                 // A duration that is not a whole number of seconds (for example 1500 ms) is
-                // rounded up for the label; totalTime still decides when the fade starts.
-                this.currentTime = Convert.ToInt32(Math.Ceiling(
+                // rounded up for the label; millisecondsLeft still decides when the fade starts.
+                this.secondsLeft = Convert.ToInt32(Math.Ceiling(
                     TimeSpan.FromMilliseconds(duration).TotalSeconds));
-                this.totalTime = duration;
+                this.millisecondsLeft = duration;
                 this.GrabInfo = gInfo;
 
                 this.UploadOpt = UploadOpt;
@@ -117,18 +117,18 @@ namespace QuaneFen
         }
 
         /// <summary>
-        /// Each tick takes 1000 ms off totalTime. With duration 10000 the label reads 9 down to 1,
-        /// and the tenth tick starts the fade.
+        /// Each tick takes 1000 ms off millisecondsLeft. With duration 10000 the label reads 9 down
+        /// to 1, and the tenth tick starts the fade.
         /// </summary>
         private void closeTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             try
             {
-                // totalTime is touched only from the timer, and Stop below keeps further ticks
-                // from arriving, apart from any already queued.
-                totalTime -= 1000;
+                // millisecondsLeft is touched only from the timer, and Stop below keeps further
+                // ticks from arriving, apart from any already queued.
+                millisecondsLeft -= 1000;
 
-                if (totalTime <= 0)
+                if (millisecondsLeft <= 0)
                 {
                     ((Timer)sender).Stop();
 
@@ -144,11 +144,11 @@ namespace QuaneFen
                 }
                 else
                 {
-                    this.currentTime--;
+                    this.secondsLeft--;
 
                     // BeginInvoke posts the update and returns, so the timer thread never waits on
                     // the UI.
-                    lblClosing.Dispatcher.BeginInvoke(new UpdateTimeDelegate(UpdateTime),"Closing in " + currentTime.ToString());
+                    lblClosing.Dispatcher.BeginInvoke(new UpdateTimeDelegate(UpdateTime),"Closing in " + secondsLeft.ToString());
                 }
             }
             catch(Exception ex)
@@ -264,9 +264,9 @@ namespace QuaneFen
 
                         // The fields are enabled before they fade in, so they can take input while
                         // still showing.
-                        FadeElement(this.txtTitle, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(ShowSmallAnimation));
-                        FadeElement(this.txtDescription, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(ShowSmallAnimation));
-                        FadeElement(this.btnSave, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(ShowSmallAnimation));
+                        FadeElement(this.txtTitle, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedIn));
+                        FadeElement(this.txtDescription, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedIn));
+                        FadeElement(this.btnSave, 0, 1, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedIn));
 
                         Storyboard story = new Storyboard();
                         story.FillBehavior = FillBehavior.HoldEnd;
@@ -298,10 +298,10 @@ namespace QuaneFen
                         this.btnChangeSize.Content = "5";
 
                         // The fields are only disabled once their fade-out has finished, in
-                        // ShowBigAnimation. Each of the three animations calls it.
-                        FadeElement(this.txtTitle, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(ShowBigAnimation));
-                        FadeElement(this.txtDescription, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(ShowBigAnimation));
-                        FadeElement(this.btnSave, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(ShowBigAnimation));
+                        // FieldsFadedOut. Each of the three animations calls it.
+                        FadeElement(this.txtTitle, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedOut));
+                        FadeElement(this.txtDescription, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedOut));
+                        FadeElement(this.btnSave, 1, 0, TimeSpan.FromMilliseconds(500), new EventHandler(FieldsFadedOut));
 
                         Storyboard story = new Storyboard();
                         story.FillBehavior = FillBehavior.HoldEnd;
@@ -371,7 +371,7 @@ namespace QuaneFen
             this.btnChangeSize.IsEnabled = true;
         }
 
-        void ShowBigAnimation(object sender, EventArgs e)
+        void FieldsFadedOut(object sender, EventArgs e)
         {
             this.btnSave.IsEnabled = false;
 
@@ -379,7 +379,7 @@ namespace QuaneFen
             this.txtTitle.IsEnabled = false;
         }
 
-        void ShowSmallAnimation(object sender, EventArgs e)
+        void FieldsFadedIn(object sender, EventArgs e)
         {
         }
 

@@ -76,7 +76,7 @@ namespace QuaneFen
                 // Pins the popup to the bottom-right of the work area. Example: with the 320 x 110
                 // window and a work area ending at 1920, 1040, Left = 1600 and Top = 950, so the
                 // lowest 20 px fall below the work area.
-                this.Left = SystemParameters.WorkArea.Right - (this.Width + 00);
+                this.Left = SystemParameters.WorkArea.Right - this.Width;
                 this.Top = SystemParameters.WorkArea.Bottom - (this.Height - 20);
                  
             }));
@@ -153,7 +153,7 @@ namespace QuaneFen
                 };
                 this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new VoidDelegate(delegate()
                 {
-                    this.Left = SystemParameters.WorkArea.Right - (this.Width + 00);
+                    this.Left = SystemParameters.WorkArea.Right - this.Width;
                     this.Top = SystemParameters.WorkArea.Bottom - (this.Height - 20);
                     
                 }));
@@ -186,8 +186,7 @@ namespace QuaneFen
         {
             try
             {
-                UploadingDialog w = new UploadingDialog(Info,UploadOpt);
-                w.Show();
+                new UploadingDialog(Info,UploadOpt).Show();
 
             }
             catch(Exception ex)
@@ -200,8 +199,7 @@ namespace QuaneFen
         {
             try
             {
-                UploadingDialog w = new UploadingDialog(args);
-                w.Show();
+                new UploadingDialog(args).Show();
 
             }
             catch (Exception ex)
