@@ -52,9 +52,9 @@ namespace QuaneFen
                     Thread.Sleep(100);
                     Properties.Settings.Default.Updated = true;
                     Properties.Settings.Default.Save();
-                    if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi"))
+                    if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\tmpQuaneFenInstall.msi"))
                     {
-                        Process.Start(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
+                        Process.Start(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\tmpQuaneFenInstall.msi");
                     }
                     Application.Current.Shutdown();
                 }
@@ -74,7 +74,7 @@ namespace QuaneFen
                 Client.DownloadProgressChanged += new DownloadProgressChangedEventHandler(DownloadProgressChanged);
                 Client.DownloadFileCompleted += new AsyncCompletedEventHandler(DownloadFileCompleted);
 
-                Client.DownloadFileAsync(new Uri(Properties.Settings.Default.DownloadUrl), System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
+                Client.DownloadFileAsync(new Uri(Properties.Settings.Default.DownloadUrl), System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\tmpQuaneFenInstall.msi");
             }
             catch (Exception E)
             {
@@ -89,10 +89,10 @@ namespace QuaneFen
 
                 Client.CancelAsync();
                 System.Threading.Thread.Sleep(1000);
-                if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi"))
+                if (File.Exists(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\tmpQuaneFenInstall.msi"))
                 {
                     System.Threading.Thread.Sleep(1000);
-                    File.Delete(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop).ToString() + "\\tmpQuaneFenInstall.msi");
+                    File.Delete(System.Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\tmpQuaneFenInstall.msi");
                 }
                 this.Close();
             }

@@ -132,20 +132,18 @@ namespace QuaneFen {
         {
             try
             {
-                string s =
-                    "Username: " + (Username != null ? Username.ToString() : "null") + "\n" +
-                    "Password: " + (Password != null ? Password.ToString() : "null") + "\n" +
-                    "Path: " + (Path != null ? Path.ToString() : "null") + "\n" +
-                    "Url: " + (Url != null ? Url.ToString() : "null") + "\n" + 
-                    "Server: " + (Server != null ? Server.ToString() : "null") + "\n" +
+                return
+                    "Username: " + (Username ?? "null") + "\n" +
+                    "Password: " + (Password ?? "null") + "\n" +
+                    "Path: " + (Path ?? "null") + "\n" +
+                    "Url: " + (Url ?? "null") + "\n" + 
+                    "Server: " + (Server ?? "null") + "\n" +
                     "Port: " + Port.ToString() + "\n" +
                     "Length: " + Length.ToString() + "\n" +
                     "Add Prefix: " + AddPrefix.ToString() + "\n" +
-                    "Prefix: " + (Prefix != null ? Prefix.ToString() : "null") + "\n" +
+                    "Prefix: " + (Prefix ?? "null") + "\n" +
                     "Encoding: " + (Encode != null ? Encode.ToString() : "null") + "\n" +
-                    "LocalFile: " + (LocalFile != null ? LocalFile.ToString() : "null") + "\n" ;
-
-                return s;
+                    "LocalFile: " + (LocalFile ?? "null") + "\n";
             }
             catch (Exception)
             {

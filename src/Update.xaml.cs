@@ -56,7 +56,7 @@ namespace QuaneFen
                 objDownload.ShowDialog();
 
                 //if the user didnt cancel
-                if ((objDownload.DialogResult.HasValue) && (objDownload.DialogResult.Value == true))
+                if ((objDownload.DialogResult.HasValue) && objDownload.DialogResult.Value)
                 {
                     this.Effect = null;
                     this.Close();

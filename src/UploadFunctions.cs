@@ -14,37 +14,37 @@ namespace QuaneFen
         public static string GenerateName(ArrayList files, int length, bool prefix, string prefixText, string file)
         {
             // Set fields
-            var arrList = new ArrayList();
-            var originalLetters = length;
+            var seenNames = new ArrayList();
+            var letters = length;
             var counts = 0;
             // GetExtension keeps the dot, e.g. ".png", and gives an empty string when file has no
             // extension.
-            var rand = prefix ? prefixText + TinyFunctions.RandomString(length) + Path.GetExtension(file) : TinyFunctions.RandomString(length) + Path.GetExtension(file);
+            var name = prefix ? prefixText + TinyFunctions.RandomString(length) + Path.GetExtension(file) : TinyFunctions.RandomString(length) + Path.GetExtension(file);
 
-            // Repeats until the name is absent from files. arrList counts only the distinct
+            // Repeats until the name is absent from files. seenNames counts only the distinct
             // candidates seen within this call, and each candidate includes the prefix and
             // extension.
             do
             {
                 // Count each distinct name that has been generated
-                if (!arrList.Contains(rand))
+                if (!seenNames.Contains(name))
                 {
-                    arrList.Add(rand);
+                    seenNames.Add(name);
                     counts++;
                 }
 
                 // If the count is equalant to getting all possible combinations
-                if (counts >= Math.Pow(62, originalLetters))
+                if (counts >= Math.Pow(62, letters))
                 {
-                    MessageBox.Show("All combinations for " + originalLetters + " letter names have been taken. " + ((originalLetters)+1) + " letter names will be generated instead; we suggest you reflect the change in your preferences to avoid this message in the future.", "Grab names taken", MessageBoxButton.OK, MessageBoxImage.Warning);
-                    originalLetters = originalLetters + 1;
+                    MessageBox.Show("All combinations for " + letters + " letter names have been taken. " + (letters + 1) + " letter names will be generated instead; we suggest you reflect the change in your preferences to avoid this message in the future.", "Grab names taken", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    letters = letters + 1;
                 }
 
-                rand = prefix ? prefixText + TinyFunctions.RandomString(originalLetters) + Path.GetExtension(file) : TinyFunctions.RandomString(originalLetters) + Path.GetExtension(file);
+                name = prefix ? prefixText + TinyFunctions.RandomString(letters) + Path.GetExtension(file) : TinyFunctions.RandomString(letters) + Path.GetExtension(file);
             }
-            while (files.Contains(rand));
+            while (files.Contains(name));
 
-            return rand;
+            return name;
         }
 
         public static ArrayList GetRackList(string xml)
@@ -65,7 +65,7 @@ namespace QuaneFen
                 foreach (XmlElement element in nodes)
                 {
                     // InnerXml keeps markup and escapes, so "&amp;" stays as written.
-                    arrList.Add(element["name"].InnerXml.ToString());
+                    arrList.Add(element["name"].InnerXml);
                 }
 
                 return arrList;
@@ -145,21 +145,21 @@ namespace QuaneFen
             {
                 // ASCII turns every non-ASCII character into '?'. A null password throws here, and
                 // the method then returns null.
-                byte[] baseStr = Encoding.ASCII.GetBytes(Password);
+                byte[] data = Encoding.ASCII.GetBytes(Password);
 
                 using (MD5 MD5hash = new MD5CryptoServiceProvider())
                 {
 
-                    baseStr = MD5hash.ComputeHash(baseStr);
+                    data = MD5hash.ComputeHash(data);
                     StringBuilder sbParse = new StringBuilder();
 
-                    foreach (Byte bytes in baseStr) // Loop through each byte of the hashed data
+                    foreach (Byte b in data) // Loop through each byte of the hashed data
                     {
-                        sbParse.Append(bytes.ToString("x2").ToUpper());
+                        sbParse.Append(b.ToString("x2"));
                     }
 
                     // The result is always 32 lower-case hex characters.
-                    return sbParse.ToString().ToLower(); // Returns MD5 Hash
+                    return sbParse.ToString(); // Returns MD5 Hash
                 }
             }
             catch (Exception) { return null; }
