@@ -31,7 +31,7 @@ namespace QuaneFen.Tests
             server = new StandInServer(FreePort(), Email + ":" + Pass + ":Ann:pro");
             server.Start();
             Settings.Default.ApiUrl = server.ApiUrl;
-            Settings.Default.UploadOption = 0;
+            Settings.Default.UploadOption = (int)UploadOption.QuaneFen;
             User.Username = Email;
             User.Password = UploadFunctions.HashPass(Pass);
             User.LoggedIn = true;
